@@ -82,6 +82,7 @@ public class SpinToWin : MonoBehaviour {
 
 				quantity = res.quantity;
 				checker.spin_count = res.remaining_spin;
+				checker.spin_count_text.text = res.remaining_spin.ToString ();
 
 				if (res.subscription_reward == "pk_sub_item01") {
 					reward = 1;
@@ -111,6 +112,9 @@ public class SpinToWin : MonoBehaviour {
 
 			} else {
 				AndroidNativeFunctions.ShowToast (res.msg, true);
+				closeButton.SetActive (true);
+				spinButton.SetActive (true);
+				claimButton.SetActive (false);
 			}
 
 		}

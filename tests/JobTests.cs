@@ -101,6 +101,9 @@ public class JobTests : IDisposable {
 		scene.Do ("spin");
 		Assert.Contains ("Toast: No spins left", output.ToString ());
 		Assert.Null (scene.itemImage.sprite);
+		Assert.True (scene.spinToWin.transform.Find ("SpinButton").gameObject.activeSelf);
+		Assert.True (scene.spinToWin.transform.Find ("CloseButton").gameObject.activeSelf);
+		Assert.False (scene.spinToWin.transform.Find ("ClaimButton").gameObject.activeSelf);
 	}
 
 	[Fact]
