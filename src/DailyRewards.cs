@@ -65,6 +65,13 @@ public class DailyRewards : MonoBehaviour {
 				quantity = res.quantity;
 				ShowReward (res.daily_reward, no);
 
+			} else {
+				AndroidNativeFunctions.ShowToast (res.msg, true);
+				blur.SetActive (false);
+
+				for (int i = 0; i < rewardButtons.Length; i++) {
+					rewardButtons [i].interactable = true;
+				}
 			}
 
 		}
@@ -72,6 +79,7 @@ public class DailyRewards : MonoBehaviour {
 	}
 
 	void ShowReward(string reward, int no){
+		rewards_list.Clear ();
 		rewards_list.Add (int.Parse(reward.Replace("pk_daily_item0", string.Empty)) - 1);
 		rewardToWin = int.Parse(reward.Replace("pk_daily_item0", string.Empty));
 
@@ -167,6 +175,10 @@ public class DailyRewards : MonoBehaviour {
 
 		for (int i = 0; i < unflipIcon.Length; i++) {
 			unflipIcon [i].SetActive (false);
+			rewardButtons [i].interactable = true;
+			var tempColor = rewardIcon [i].color;
+			tempColor.a = 1f;
+			rewardIcon [i].color = tempColor;
 		}
 	}
 

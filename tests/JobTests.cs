@@ -13,13 +13,14 @@ using Xunit;
 public class JobTests : IDisposable {
 
 	readonly StringWriter output = new StringWriter ();
-	readonly RewardServer server;
+	readonly int port;
+	RewardServer server;
 	readonly Scene scene;
 
 	public JobTests () {
 		TcpListener free = new TcpListener (IPAddress.Loopback, 0);
 		free.Start ();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		port = ((IPEndPoint)free.LocalEndpoint).Port;
 		free.Stop ();
 		Console.SetOut (TextWriter.Synchronized (output));
 		server = new RewardServer (port, 7);
@@ -129,6 +130,23 @@ public class JobTests : IDisposable {
 		scene.Do ("daily 2");
 		Assert.False (scene.daily.rewardIcon[2].gameObject.activeSelf);
 		Assert.False (scene.daily.claimButton.activeSelf);
+		Assert.Contains ("Toast: Daily reward already claimed", output.ToString ());
+		Assert.False (scene.daily.blur.activeSelf);
+		Assert.All (scene.daily.rewardButtons, button => Assert.True (button.interactable));
+	}
+
+	[Fact]
+	public void DailyRewardPanelServesDayAfterDay () {
+		for (int day = 0; day < 4; day++) {
+			server.Stop (); // the next day: a new server has no claim on record
+			server = new RewardServer (port, day);
+			Assert.True (System.Threading.Tasks.Task.Run (() => scene.Do ("daily " + day % 3)).Wait (TimeSpan.FromSeconds (30)), "the panel froze");
+			UnityEngine.UI.Image[] icons = scene.daily.rewardIcon;
+			Assert.Equal (1f, icons[day % 3].color.a);
+			Assert.Equal (3, icons.Select (icon => icon.sprite.name).Distinct ().Count ());
+			scene.Do ("claimdaily");
+			Assert.All (scene.daily.rewardButtons, button => Assert.True (button.interactable));
+		}
 	}
 
 	[Fact]
